@@ -1,4 +1,3 @@
-using ZallavoFramework.Core.Common;
 using MwFramework.Controls.UIControl.ViewModel;
 using MwFramework.Device.Motion;
 using Stylet;

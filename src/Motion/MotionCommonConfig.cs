@@ -1,4 +1,3 @@
-using ZallavoFramework.Core.Applications;
 using Stylet;
 using System;
 using System.IO;

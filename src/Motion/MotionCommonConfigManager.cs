@@ -1,5 +1,4 @@
 using ZallavoFramework.Core.Interfaces;
-using ZallavoFramework.Core.Unities;
 using ZallaVoGeneralLog.Extension;
 
 namespace Zallavo.SemiFramework.DefaultConfig.Motion
