@@ -194,12 +194,19 @@ namespace SemiconductorVisionAlgorithm.SemiCalib
         /// </summary>
         internal static CameraCalib Find(string cameraName)
         {
+            return Load().Find(c => c.Name == cameraName);
+        }
+
+        /// <summary>
+        /// Every camera in Calib.xml, read anew so that a new calibration counts at once.
+        /// </summary>
+        private static List<CameraCalib> Load()
+        {
             if (!File.Exists(FileName))
-                return null;
+                return new List<CameraCalib>();
             using (FileStream fs = File.OpenRead(FileName))
             {
-                CalibConfig config = (CalibConfig)new XmlSerializer(typeof(CalibConfig)).Deserialize(fs);
-                return config.Cameras.FirstOrDefault(c => c.Name == cameraName);
+                return ((CalibConfig)new XmlSerializer(typeof(CalibConfig)).Deserialize(fs)).Cameras;
             }
         }
 
@@ -217,7 +224,8 @@ namespace SemiconductorVisionAlgorithm.SemiCalib
         /// </summary>
         private static bool Shift(string sourceCamera, string destCamera, Point point, int sign, out Point result)
         {
-            CameraCalib source = Find(sourceCamera), dest = Find(destCamera);
+            List<CameraCalib> cameras = Load();
+            CameraCalib source = cameras.Find(c => c.Name == sourceCamera), dest = cameras.Find(c => c.Name == destCamera);
             result = point;
             if (source == null || dest == null)
                 return false;
@@ -294,7 +302,9 @@ namespace SemiconductorVisionAlgorithm.SemiCalib
                 return false;
             byte[] pixels = image.ReadPixels();
             double mid = Camera.Midpoint(pixels);
-            for (int row = 0; row < image.Height && !double.IsNaN(mid); row++)
+            if (double.IsNaN(mid))
+                return false;
+            for (int row = 0; row < image.Height; row++)
             {
                 for (int col = 1; col < image.Width; col++)
                 {
