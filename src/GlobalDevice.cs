@@ -17,7 +17,7 @@ namespace Zallavo.SemiFramework.DefaultConfig
         public static void InitialDevice(CameraAxisDevices cameraAxisDevices)
         {
             // 设置相机缺省项
-            if (cameraAxisDevices.SelectedIndex == -1 && cameraAxisDevices.HardwareDeviceList.Count > 0)
+            if (cameraAxisDevices.SelectedIndex == -1 && null != cameraAxisDevices.HardwareDeviceList && cameraAxisDevices.HardwareDeviceList.Count > 0)
             {
                 // With no selection and at least one camera, the first camera becomes the default.
                 // Assigning the index already selects that device through the setter.

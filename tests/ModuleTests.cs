@@ -47,6 +47,11 @@ namespace Zallavo.SemiFramework.DefaultConfig.Tests
             Assert.Same(host.Motion, SafeMotorMotion.MotionInitial);
             Assert.Same(host.SafeMotion, SafeMotorMotion.SafeMotorMotionBase);
             Assert.Same(host.CuttingData, CuttingDataManager.CuttingData);
+
+            // A host whose camera list is not yet filled, with nothing selected.
+            CameraAxisDevices unfilled = new CameraAxisDevices { HardwareDeviceList = null, SelectedIndex = -1 };
+            ModuleInstance.Init(unfilled, host.Motion, host.SafeMotion, host.CuttingData);
+            Assert.Same(unfilled, GlobalDevice.CameraAxisDevices);
         }
 
         [Fact]

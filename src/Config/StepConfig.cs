@@ -42,12 +42,14 @@ namespace Zallavo.SemiFramework.DefaultConfig.Config
                 if (File.Exists(filename))
                 {
                     XmlSerializer xmlSerializer = new XmlSerializer(GetType());
-                    FileStream fs = new FileStream(filename, FileMode.Open);
-                    Object obj = xmlSerializer.Deserialize(fs);
+                    Object obj;
+                    using (FileStream fs = new FileStream(filename, FileMode.Open))
+                    {
+                        obj = xmlSerializer.Deserialize(fs);
+                    }
                     // Items are copied into the existing list so that references held to
                     // StepItemList stay valid.
                     StepConfig tmpSCollection = obj as StepConfig;
-                    fs.Close();
                     StepItemList.Clear();
 
                     MotionCaliCameraName = tmpSCollection.MotionCaliCameraName;
@@ -75,9 +77,10 @@ namespace Zallavo.SemiFramework.DefaultConfig.Config
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(GetType());
                 // FileMode.Create overwrites any existing file completely.
-                FileStream fs = new FileStream(filename, FileMode.Create);
-                xmlSerializer.Serialize(fs, this);
-                fs.Close();
+                using (FileStream fs = new FileStream(filename, FileMode.Create))
+                {
+                    xmlSerializer.Serialize(fs, this);
+                }
             }
             catch (Exception ex)
             {

@@ -59,16 +59,16 @@ namespace Zallavo.SemiFramework.DefaultConfig.Motion
                     // into this one. That keeps the existing object reference held by callers. A
                     // missing file leaves the current values unchanged.
                     XmlSerializer serializer = new XmlSerializer(GetType());
-                    // The stream is closed only on success. If deserialization throws, the file
-                    // handle stays open until finalization.
-                    FileStream fs = new FileStream(filename, FileMode.Open);
-                    object obj = serializer.Deserialize(fs);
+                    object obj;
+                    using (FileStream fs = new FileStream(filename, FileMode.Open))
+                    {
+                        obj = serializer.Deserialize(fs);
+                    }
                     MotionCommonConfig items = obj as MotionCommonConfig;
                     Axis_X = items.Axis_X.Clone();
                     Axis_Y = items.Axis_Y.Clone();
                     Axis_Z = items.Axis_Z.Clone();
                     Axis_Turn = items.Axis_Turn.Clone();
-                    fs.Close();
                 }
             }
             catch (Exception e)
@@ -88,9 +88,10 @@ namespace Zallavo.SemiFramework.DefaultConfig.Motion
                 XmlSerializer serializer = new XmlSerializer(GetType());
                 // FileMode.Create truncates any existing file, so a failed serialization can leave
                 // a partial file behind.
-                FileStream fs = new FileStream(filename, FileMode.Create);
-                serializer.Serialize(fs, this);
-                fs.Close();
+                using (FileStream fs = new FileStream(filename, FileMode.Create))
+                {
+                    serializer.Serialize(fs, this);
+                }
             }
             catch (Exception e)
             {

@@ -21,6 +21,8 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
 
         /// <summary>
         /// 将byte[]类型转换为IntPtr类型
+        /// The bytes are copied into unmanaged memory, which the caller frees with
+        /// Marshal.FreeHGlobal.
         /// </summary>
         /// <param name="bytes"></param>
         /// <returns></returns>
@@ -28,10 +30,8 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
         {
             try
             {
-                var pinnedArray = System.Runtime.InteropServices.GCHandle.Alloc(bytes, System.Runtime.InteropServices.GCHandleType.Pinned);
-                var iptr = pinnedArray.AddrOfPinnedObject();
-                if (pinnedArray.IsAllocated)
-                    pinnedArray.Free();
+                var iptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(bytes.Length);
+                System.Runtime.InteropServices.Marshal.Copy(bytes, 0, iptr, bytes.Length);
                 return iptr;
             }
             catch (Exception ex)

@@ -509,8 +509,7 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
                 sensorFocus.Images = new Camera[images.Length];
                 for (int i = 0; i < images.Length; i++)
                 {
-                    // Each image gets its own unmanaged copy of the buffer. These pointers are not
-                    // freed in this method.
+                    // Each image gets its own unmanaged copy of the buffer, freed in finally.
                     IntPtr ptr = ImageHelper.BytesToIntptr(images[i].BufferData);
                     Camera cameraData = new Camera((int)images[i].Height, (int)images[i].Width, "byte", ptr);
                     cameraDatas[i] = cameraData;
@@ -543,6 +542,14 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
             {
                 LogManagerExtension.LogInfoWrite(e.ToString(), "SemiFramework");
                 return false;
+            }
+            finally
+            {
+                foreach (Camera cameraData in cameraDatas)
+                {
+                    if (null != cameraData)
+                        Marshal.FreeHGlobal(cameraData.Ptr);
+                }
             }
         }
         #endregion
