@@ -72,9 +72,7 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
         #endregion
         #region 局部变量
 
-        SemiconductorVisionAlgorithm.SemiWaferRecip.WaferRecips _waferRecips
-
-;
+        SemiconductorVisionAlgorithm.SemiWaferRecip.WaferRecips _waferRecips;
         SemiconductorVisionAlgorithm.SemiCalib.CalibManager _calibManager;
 
         IParamList _paramList;
@@ -222,7 +220,6 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
             finally
             {
                 // The pointer is still zero if the method failed before the handle was assigned.
-                IntPtr imageptr = cameraData.Ptr;
                 Marshal.FreeHGlobal(cameraData.Ptr);
             }
         }
@@ -233,7 +230,6 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
         /// </summary>
         public bool PatternModels(Camera image, string cameraName, string modelName, out int num)
         {
-            Camera cameraData = image;
             num = 0;
             try
             {
@@ -255,7 +251,7 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
 
                 // The final true asks the matcher for all matches. num becomes the number of
                 // templates returned.
-                if (!_waferRecips.match_image(cameraData, recipepath, out Template[] template, out double[] matchscore , out Rectangle1[] rectangle, true))
+                if (!_waferRecips.match_image(image, recipepath, out Template[] template, out double[] matchscore , out Rectangle1[] rectangle, true))
                 {
                     return false;
                 }
@@ -266,10 +262,6 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
             {
                 LogManagerExtension.LogInfoWrite(e.ToString(), "SemiFramework");
                 return false;
-            }
-            finally
-            {
-                IntPtr imageptr = cameraData.Ptr;
             }
         }
         #endregion
@@ -356,7 +348,6 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
             }
             finally
             {
-                IntPtr imageptr = cameraData.Ptr;
                 Marshal.FreeHGlobal(cameraData.Ptr);
             }
         }
@@ -424,7 +415,6 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
             }
             finally
             {
-                IntPtr imageptr = cameraData.Ptr;
                 Marshal.FreeHGlobal(cameraData.Ptr);
             }
         }
@@ -475,7 +465,6 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
             }
             finally
             {
-                IntPtr imageptr = cameraData.Ptr;
                 Marshal.FreeHGlobal(cameraData.Ptr);
             }
         }
