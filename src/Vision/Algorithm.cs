@@ -94,7 +94,7 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
             catch (System.Exception exp)
             {
                 ZallaVoGeneralLog.Extension.LogManagerExtension.LogInfoWrite(exp.ToString(), "SemiFramework");
-                ZallavoControl.Controls.MessageBox.Show(exp.Message.ToString());
+                ZallavoControl.Controls.MessageBox.Show(exp.Message);
                 return result;
             }
         }
@@ -124,7 +124,7 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
             catch (System.Exception exp)
             {
                 ZallaVoGeneralLog.Extension.LogManagerExtension.LogInfoWrite(exp.ToString(), "SemiFramework");
-                ZallavoControl.Controls.MessageBox.Show(exp.Message.ToString());
+                ZallavoControl.Controls.MessageBox.Show(exp.Message);
                 return result;
             }
         }

@@ -488,10 +488,10 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
                 string rootPath = AppDomain.CurrentDomain.BaseDirectory.Split(':')[0];
                 string time = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");
                 // The folder is created on every call, even when isSaveImage is false.
-                string NoteFileName = $"{rootPath}:\\AotoFocusImage\\{time}";
-                if (!Directory.Exists(NoteFileName))
+                string imageFolder = $"{rootPath}:\\AotoFocusImage\\{time}";
+                if (!Directory.Exists(imageFolder))
                 {
-                    Directory.CreateDirectory(NoteFileName);
+                    Directory.CreateDirectory(imageFolder);
                 }
                 LogManagerExtension.LogInfoWrite($"VisionProcess Write: 函数名：{MethodInfo.GetCurrentMethod().Name}  zStartPos：{zStartPos}, zStep：{zStep}, sigma：{sigma} ", "Caibration");
                 SensorFocus sensorFocus = new SensorFocus();
@@ -509,7 +509,7 @@ namespace Zallavo.SemiFramework.DefaultConfig.Vision
                     {
                         // Each file is named after its Z height with three decimals. For example,
                         // start 1.2 and step 0.05 give 1.250.bmp for image 1.
-                        string path = $"{NoteFileName}\\{(zStartPos + i * zStep).ToString("0.000")}.bmp";
+                        string path = $"{imageFolder}\\{(zStartPos + i * zStep).ToString("0.000")}.bmp";
                         _calibManager.WriteImage(cameraDatas[i], path);
                     }
                 }
